@@ -25,10 +25,9 @@ namespace NVSlimmer
         {
             Version = "";
 
-            // The folder name comes from the current time to the second, using a 12-hour clock.
-            // Two loads in the same second, or twelve hours apart, resolve to the same folder,
-            // which is then wiped first.
-            WorkingPath = Path.Combine(Path.GetTempPath(), DateTime.Now.ToString("yyyyMMddhhmmss"));
+            // The folder name comes from the current time to the second. Two loads in the same
+            // second resolve to the same folder, which is then wiped first.
+            WorkingPath = Path.Combine(Path.GetTempPath(), DateTime.Now.ToString("yyyyMMddHHmmss"));
             if (Directory.Exists(WorkingPath)) Directory.Delete(WorkingPath, true);
             
             // x keeps the archive's folder layout, and -y answers every prompt with yes so the
@@ -194,9 +193,8 @@ namespace NVSlimmer
         public static void Repackage(string fileName)
         {
             // Create temporary package folder
-            string packageDir = Path.Combine(Path.GetTempPath(), DateTime.Now.ToString("yyyyMMddhhmmss"));
-            // Uses the same timestamp naming as LoadPackage, so in the same second this can delete
-            // the loaded working folder.
+            // The suffix keeps it apart from a working folder that LoadPackage named in the same second.
+            string packageDir = Path.Combine(Path.GetTempPath(), DateTime.Now.ToString("yyyyMMddHHmmss") + "_package");
             if (Directory.Exists(packageDir)) Directory.Delete(packageDir, true);
             Directory.CreateDirectory(packageDir);
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Xunit;
 
 namespace NVSlimmer.Tests
@@ -77,6 +78,56 @@ namespace NVSlimmer.Tests
 
             DriverManager.LoadFolder(TestPackage.Create("<?xml version=\"1.0\"?>\n<setup version=\"551.86\">\n"));
             Assert.Throws<ArgumentOutOfRangeException>(() => DriverManager.DriverVersion);
+        }
+
+        [Fact]
+        public void RemoveUncheckedDeletesFoldersAndPatchesSetupCfg()
+        {
+            string path = TestPackage.Create();
+            form.LoadFolder(path);
+            Node("GFExperience").Checked = false;
+            Node("FancyExtras").Checked = false;
+            File.SetAttributes(Path.Combine(path, "FancyExtras", "file.txt"), FileAttributes.ReadOnly);
+
+            form.RemoveUnchecked();
+
+            string[] kept = TestPackage.Folders.Except(new[] { "GFExperience", "GFExperience.NvStreamSrv", "FancyExtras" }).OrderBy(f => f).ToArray();
+            Assert.Equal(kept, Directory.GetDirectories(path).Select(Path.GetFileName).OrderBy(f => f));
+            Assert.Equal(kept, Nodes().Select(n => n.Component.FolderName).OrderBy(f => f));
+            string setupCfg = File.ReadAllText(Path.Combine(path, "setup.cfg"));
+            Assert.DoesNotContain("EulaHtmlFile", setupCfg);
+            Assert.DoesNotContain("FunctionsFile", setupCfg);
+            Assert.Contains("<file name=\"setup.exe\"/>", setupCfg);
+            Assert.Equal(TestPackage.SetupCfg, File.ReadAllText(Path.Combine(path, "setup.cfg.bak")));
+        }
+
+        [Fact]
+        public void PatchSetupCfgKeepsLinesBeforeManifest()
+        {
+            string setupCfg = TestPackage.SetupCfg.Replace("    <file name=\"${{EulaHtmlFile}}\"/>\n", "").Replace("    <file name=\"${{FunctionsFile}}\"/>\n", "");
+            string path = TestPackage.Create(setupCfg);
+            DriverManager.LoadFolder(path);
+
+            DriverManager.PatchSetupCfg();
+
+            Assert.Equal(setupCfg, File.ReadAllText(Path.Combine(path, "setup.cfg")));
+            Assert.False(File.Exists(Path.Combine(path, "setup.cfg.bak")));
+        }
+
+        [Fact]
+        public void RepackageRightAfterLoadPackageWritesTheLoadedFolders()
+        {
+            form.LoadPackage(TestPackage.CreateArchive());
+            string output = Path.Combine(Path.GetTempPath(), "nvslimmer-test-" + Path.GetRandomFileName() + ".exe");
+
+            form.Repackage(output);
+
+            byte[] sfx = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "7zsd_All_x64.sfx"));
+            byte[] written = File.ReadAllBytes(output);
+            Assert.True(written.Take(sfx.Length).SequenceEqual(sfx));
+            Assert.Contains("Title=\"NVIDIA driver 551.86 x64\"", Encoding.UTF8.GetString(written, sfx.Length, 100));
+            string listing = TestPackage.SevenZip("l \"" + output + "\"");
+            Assert.All(TestPackage.Folders.Concat(new[] { "setup.cfg" }), name => Assert.Contains(name, listing));
         }
     }
 }
