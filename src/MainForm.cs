@@ -39,6 +39,7 @@ namespace NVSlimmer
         bool RunWork(Action work, string text)
         {
             Exception error = null;
+            string previousText = progressBar.CustomText;
             Thread thread = new Thread(() =>
             {
                 try { work(); }
@@ -53,23 +54,28 @@ namespace NVSlimmer
             SetBusy(false);
             if (error != null)
             {
-                progressBar.CustomText = IdleText;
+                progressBar.CustomText = previousText;
                 ShowError(error);
             }
             return error == null;
         }
 
-        public void LoadPackage(string fileName)
+        void Unload()
         {
             loaded = false;
             tree.Nodes.Clear();
+            progressBar.CustomText = IdleText;
+        }
+
+        public void LoadPackage(string fileName)
+        {
+            Unload();
             if (RunWork(() => DriverManager.LoadPackage(fileName), "Extracting " + Path.GetFileName(fileName) + "...")) ListComponents();
         }
 
         public void LoadFolder(string path)
         {
-            loaded = false;
-            tree.Nodes.Clear();
+            Unload();
             DriverManager.LoadFolder(path);
             ListComponents();
         }
@@ -89,7 +95,6 @@ namespace NVSlimmer
             catch (Exception ex)
             {
                 tree.Nodes.Clear();
-                progressBar.CustomText = IdleText;
                 ShowError(ex);
             }
             SetBusy(false);
