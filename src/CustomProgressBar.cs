@@ -42,11 +42,12 @@ namespace NVSlimmer
                         using (Graphics g = Graphics.FromHwnd(this.Handle))
                         {
                             using (SolidBrush b = new SolidBrush(this.ForeColor))
+                            using (Font font = new Font("Arial", Convert.ToSingle(8.25), FontStyle.Regular))
                             {
                                 // The text is centred on a single line and truncated with an
                                 // ellipsis if too long. It is always drawn in black, whatever
                                 // ForeColor is.
-                                TextRenderer.DrawText(g, CustomText, new Font("Arial", Convert.ToSingle(8.25), FontStyle.Regular), new Rectangle(0, 0, this.Width, this.Height), Color.Black, flags);
+                                TextRenderer.DrawText(g, CustomText, font, new Rectangle(0, 0, this.Width, this.Height), Color.Black, flags);
                             }
                         }
                     } break;

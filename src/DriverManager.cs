@@ -60,12 +60,13 @@ namespace NVSlimmer
                 // re-reads its version.
                 if (Version == "")
                 {
-                    StreamReader sr = new StreamReader(Path.Combine(WorkingPath, "setup.cfg"));
-                    sr.ReadLine();
-                    // The version is read as 6 characters starting at column 42 of the second line
-                    // of setup.cfg. This throws if that line is shorter than 48 characters.
-                    Version = sr.ReadLine().Substring(42, 6);
-                    sr.Close();
+                    using (StreamReader sr = new StreamReader(Path.Combine(WorkingPath, "setup.cfg")))
+                    {
+                        sr.ReadLine();
+                        // The version is read as 6 characters starting at column 42 of the second line
+                        // of setup.cfg. This throws if that line is shorter than 48 characters.
+                        Version = sr.ReadLine().Substring(42, 6);
+                    }
                 }
                 return Version;
             }
