@@ -95,7 +95,7 @@ namespace NVSlimmer
 
             // Default label for unrecognised folders, e.g. "C:\tmp\Foo" gives "Foo". NvContainer
             // keeps this default because its branch sets no description.
-            Description = Description = System.IO.Path.GetFileName(folderName);
+            Description = System.IO.Path.GetFileName(folderName);
             // Misc is the default for recognised components that set no category. An unmatched
             // name is moved to Unknown at the end.
             Category = Categories.Misc;
