@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -34,15 +33,11 @@ namespace NVSlimmer
             {
                 case WM_PAINT:
                     {
-                        // If Maximum is zero this is a division by zero on doubles. The result is
-                        // not used in the drawing below.
-                        int percent = Convert.ToInt32((((double)Value) / ((double)Maximum)) * 100);
                         TextFormatFlags flags = TextFormatFlags.HorizontalCenter | TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter | TextFormatFlags.WordEllipsis;
 
                         using (Graphics g = Graphics.FromHwnd(this.Handle))
                         {
-                            using (SolidBrush b = new SolidBrush(this.ForeColor))
-                            using (Font font = new Font("Arial", Convert.ToSingle(8.25), FontStyle.Regular))
+                            using (Font font = new Font("Arial", 8.25f, FontStyle.Regular))
                             {
                                 // The text is centred on a single line and truncated with an
                                 // ellipsis if too long. It is always drawn in black, whatever
