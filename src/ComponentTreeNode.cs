@@ -17,7 +17,7 @@ namespace NVSlimmer
 
             // Mandatory components are shown in bold. The new font derives from the tree's font so
             // size and family stay consistent.
-            if (component.Importance == NVComponent.Importances.Mandatory) NodeFont = new Font(tv.Font, System.Drawing.FontStyle.Bold);
+            if (component.Importance == NVComponent.Importances.Mandatory) NodeFont = new Font(tv.Font, FontStyle.Bold);
         }
     }
 }
